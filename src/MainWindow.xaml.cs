@@ -19,6 +19,7 @@ namespace Correlator
         public List<Sequence<MacroAction>> sequences { get; set; }
         Sequence<MacroAction>       current;
         ListViewItem                current_item;
+        string                      path;
 
         /// <summary>
         /// Setup must run first so the controls' events are hooked. Its empty list is then replaced
@@ -122,6 +123,7 @@ namespace Correlator
 
             this.operators.agents.ItemsSource = agents;
 
+            path = bindings;
             JsonReader reader = new JsonReader();
             string player;
             
@@ -133,8 +135,7 @@ namespace Correlator
         }
 
          /// <summary>
-         /// Saves only when every step of every sequence is bound. Always writes "bindings.json" in
-         /// the working directory, not the file chosen in Master.
+         /// Saves only when every step of every sequence is bound, to the file chosen in Master.
          /// </summary>
          void Save(object sender, RoutedEventArgs e)
         {
@@ -145,7 +146,7 @@ namespace Correlator
             }
 
             JsonWriter writer = new JsonWriter();
-            writer.Parse("bindings.json", this.sequences, operators.agents.SelectedValue.ToString());
+            writer.Parse(path, this.sequences, operators.agents.SelectedValue.ToString());
 
             MessageBox.Show("Saved to Json", "Success");
         }

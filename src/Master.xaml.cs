@@ -87,31 +87,31 @@ namespace Correlator
 
         private string CheckBindings2()
         {
-            // The prefix goes before the whole box text. For "b.json" the checked path is
-            // "input_b.json", relative to the working directory.
-            if (!File.Exists("input_" + bindings.Text))
+            // The prefix goes before the file name, in its folder: "C:\game\b.json" gives "C:\game\input_b.json".
+            var path = bindings.Text.Insert(bindings.Text.LastIndexOfAny(new[] { '\\', '/', ':' }) + 1, "input_");
+            if (!File.Exists(path))
                 return null;
 
-            return "input_" + bindings.Text;
+            return path;
         }
 
 
         /// <summary>
-        /// A cancelled dialog returns null, which replaces the previous text.
+        /// A cancelled dialog returns null, and the previous text stays.
         /// </summary>
         private void Domain(object sender, RoutedEventArgs e)
         {
-            domain.Text = FileDialog(".domain", "Domain File (.domain)|*.domain");
+            domain.Text = FileDialog(".domain", "Domain File (.domain)|*.domain") ?? domain.Text;
         }
 
         private void Actions(object sender, RoutedEventArgs e)
         {
-            unity.Text = FolderDialog();
+            unity.Text = FolderDialog() ?? unity.Text;
         }
 
         private void Bindings(object sender, RoutedEventArgs e)
         {
-            bindings.Text = FileDialog(".json", "Bindings JSON File (.json)|*.json");
+            bindings.Text = FileDialog(".json", "Bindings JSON File (.json)|*.json") ?? bindings.Text;
         }
 
         /// <summary>
