@@ -183,9 +183,10 @@ namespace SimpleJSON
                         i += 4;
                         continue;
                     }
-                    if (escapes.IndexOf(c) < 0)
+                    int k = escapes.IndexOf(c);
+                    if (k < 0)
                         throw new FormatException("Bad escape at " + i);
-                    c = escaped[escapes.IndexOf(c)];
+                    c = escaped[k];
                 }
                 result.Append(c);
             }
