@@ -146,7 +146,7 @@ namespace Correlator
             }
 
             JsonWriter writer = new JsonWriter();
-            writer.Parse(path, this.sequences, operators.agents.SelectedValue.ToString());
+            writer.Parse(path, this.sequences, operators.agents.SelectedValue?.ToString());
 
             MessageBox.Show("Saved to Json", "Success");
         }
