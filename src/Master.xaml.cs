@@ -26,19 +26,19 @@ namespace Correlator
         /// Opens the operator mapping window. Any failed load step returns silently, with no
         /// message.
         /// </summary>
-        private void Manage_Bindings1(object sender, RoutedEventArgs e)
+        private void LoadBindings(object sender, RoutedEventArgs e)
         {
             if (window != null)
                 return;
 
-            DomainTranslator translator_d = new DomainTranslator(domain.Text);
-            var domains = translator_d.GetActions();
+            DomainTranslator translator = new DomainTranslator(domain.Text);
+            var operators = translator.GetActions();
             // A null result means the load failed, so the window is not opened.
-            if (domains == null)
+            if (operators == null)
                 return;
 
-            var unitys = new UnityActionTranslator(unity.Text).GetActions();
-            if (unitys == null)
+            var actions = new UnityActionTranslator(unity.Text).GetActions();
+            if (actions == null)
                 return;
 
             var binding_path = CheckBindings();
@@ -47,10 +47,10 @@ namespace Correlator
 
             // The same translator serves actions, agents and types. The text in the agent box is
             // passed to GetAgents.
-            var agents = translator_d.GetAgents(agent.Text).ToList();
-            var collection = translator_d.GetTypes();
+            var agents = translator.GetAgents(agent.Text).ToList();
+            var collection = translator.GetTypes();
 
-            window = new MainWindow(collection, domains, unitys, binding_path, agents);
+            window = new MainWindow(collection, operators, actions, binding_path, agents);
             window.Closed += (s, a) => window = null;
             window.Show();
         }
@@ -58,21 +58,21 @@ namespace Correlator
         /// <summary>
         /// Input mode uses only the domain's types, not its actions or agents.
         /// </summary>
-        private void Manage_Bindings2(object sender, RoutedEventArgs e)
+        private void LoadInputBindings(object sender, RoutedEventArgs e)
         {
             if (input != null)
                 return;
 
-            var unitys = new UnityActionTranslator(unity.Text).GetActions();
-            if (unitys == null)
+            var actions = new UnityActionTranslator(unity.Text).GetActions();
+            if (actions == null)
                 return;
 
-            var binding_path = CheckBindings2();
+            var binding_path = CheckInputBindings();
             if (binding_path == null)
                 return;
 
             var collection = new DomainTranslator(domain.Text).GetTypes();
-            input = new InputWindow(collection, unitys, binding_path);
+            input = new InputWindow(collection, actions, binding_path);
             input.Closed += (s, a) => input = null;
             input.Show();
         }
@@ -85,7 +85,7 @@ namespace Correlator
             return bindings.Text;
         }
 
-        private string CheckBindings2()
+        private string CheckInputBindings()
         {
             // The prefix goes before the file name, in its folder: "C:\game\b.json" gives "C:\game\input_b.json".
             var path = bindings.Text.Insert(bindings.Text.LastIndexOfAny(new[] { '\\', '/', ':' }) + 1, "input_");
