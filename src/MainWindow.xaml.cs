@@ -99,9 +99,9 @@ namespace Correlator
 
             foreach (var item in operators.list.Items)
             {
-                ListViewItem c_item = operators.list.ItemContainerGenerator.ContainerFromItem(item) as ListViewItem;
-                if (!c_item.Equals(current_item))
-                    (VisualTreeHelper.GetChild(c_item, 0) as FrameworkElement).IsEnabled = false;
+                ListViewItem container = operators.list.ItemContainerGenerator.ContainerFromItem(item) as ListViewItem;
+                if (!container.Equals(current_item))
+                    (VisualTreeHelper.GetChild(container, 0) as FrameworkElement).IsEnabled = false;
             }
 
             (VisualTreeHelper.GetChild(current_item, 0) as FrameworkElement).IsEnabled = true;
@@ -116,20 +116,18 @@ namespace Correlator
             bindings.Load(operators.list.SelectedValue as ColoredAction, current.steps);
         }
 
-        void Initialize(IEnumerable<Action> operators, IEnumerable<Action> actions, string bindings, List<string> agents)
+        void Initialize(IEnumerable<Action> operators, IEnumerable<Action> actions, string binding_path, List<string> agents)
         {
             this.operators.list.ItemsSource = operators.Select(z => new ColoredAction(z));
             this.actions.list.ItemsSource = actions;
 
             this.operators.agents.ItemsSource = agents;
 
-            path = bindings;
-            JsonReader reader = new JsonReader();
-            string player;
-            
+            path = binding_path;
+
             // The parsed sequences replace the list from Setup. The player read from the file
             // becomes the selected agent.
-            sequences = reader.Parse(bindings, operators, actions, out player);
+            sequences = new JsonReader().Parse(binding_path, operators, actions, out string player);
 
             this.operators.agents.SelectedItem = player;
         }
@@ -145,8 +143,7 @@ namespace Correlator
                 return;
             }
 
-            JsonWriter writer = new JsonWriter();
-            writer.Parse(path, this.sequences, operators.agents.SelectedValue?.ToString());
+            new JsonWriter().Parse(path, sequences, operators.agents.SelectedValue?.ToString());
 
             MessageBox.Show("Saved to Json", "Success");
         }
