@@ -49,7 +49,7 @@ namespace Correlator
                 return;
             }
 
-            new JsonWriter().ParseInput(path, sequences);
+            new JsonWriter().WriteInput(path, sequences);
             MessageBox.Show("Saved to Json", "Success");
         }
     }

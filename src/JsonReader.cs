@@ -9,7 +9,7 @@ namespace Correlator
     class JsonReader
     {
         /// <summary>
-        /// Reads what JsonWriter.Parse writes. Entries naming an operator or action that is not given
+        /// Reads what JsonWriter.Write writes. Entries naming an operator or action that is not given
         /// are skipped; an empty file holds no sequences.
         /// </summary>
         internal List<Sequence<MacroAction>> Parse(string path, IEnumerable<Action> operators, IEnumerable<Action> actions, out string player)

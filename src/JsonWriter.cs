@@ -11,7 +11,7 @@ namespace Correlator
         /// Writes {"player": ..., "bindings": [...]}, with one entry per sequence in list order.
         /// The whole file is replaced.
         /// </summary>
-        internal void Parse(string path, List<Sequence<MacroAction>> sequences, string player)
+        internal void Write(string path, List<Sequence<MacroAction>> sequences, string player)
         {
             JSONNode root = new JSONObject();
             root["player"] = player;
@@ -31,7 +31,7 @@ namespace Correlator
             JSONNode node = new JSONObject();
             // A MacroAction header is written by its name. Any other header type, such as the
             // strings used in input mode, is written with ToString.
-            node.Add("operator", sequence.header is MacroAction ? (sequence.header as MacroAction).name : sequence.header.ToString());
+            node.Add("operator", sequence.header is MacroAction macro ? macro.name : sequence.header.ToString());
 
             JSONArray actions = new JSONArray();
             foreach(UAction uaction in sequence.steps)
@@ -77,9 +77,9 @@ namespace Correlator
         }
 
         /// <summary>
-        /// Same layout as Parse but without a "player" key, and the headers are strings.
+        /// Same layout as Write but without a "player" key, and the headers are strings.
         /// </summary>
-        internal void ParseInput(string path, List<Sequence<string>> sequences)
+        internal void WriteInput(string path, List<Sequence<string>> sequences)
         {
             JSONNode root = new JSONObject();
             JSONNode bindings = new JSONArray();

@@ -143,7 +143,7 @@ namespace Correlator
                 return;
             }
 
-            new JsonWriter().Parse(path, sequences, operators.agents.SelectedValue?.ToString());
+            new JsonWriter().Write(path, sequences, operators.agents.SelectedValue?.ToString());
 
             MessageBox.Show("Saved to Json", "Success");
         }

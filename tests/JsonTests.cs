@@ -34,7 +34,7 @@ namespace Correlator.Tests
             sequences[0].steps.Reverse();
             sequences[0].steps[0].primary = true;
             sequences.Add(new Sequence<MacroAction>((MacroAction)operators[1]));
-            new JsonWriter().Parse(path, sequences, "merlin");
+            new JsonWriter().Write(path, sequences, "merlin");
 
             var again = new JsonReader().Parse(path, operators, new[] { walk, say }, out player);
             Assert.Equal("merlin", player);
@@ -51,7 +51,7 @@ namespace Correlator.Tests
             var sequence = new Sequence<string>("knight");
             sequence.Add(new UAction(walk));
             sequence.steps[0].boundArguments.ForEach(z => z.binding = "character");
-            new JsonWriter().ParseInput(path, new List<Sequence<string>> { sequence });
+            new JsonWriter().WriteInput(path, new List<Sequence<string>> { sequence });
 
             Assert.DoesNotContain("player", File.ReadAllText(path));
             Assert.Equal("knight: Walk(character character)", Describe(new JsonReader().ParseInput(path, new[] { walk })));
